@@ -148,6 +148,7 @@ namespace WindowsApplication1
                 return;
             }
 
+            System.Runtime.InteropServices.Marshal.ReleaseComObject((object)e3App);
             e3App = new e3.e3ApplicationClass();
             e3.e3Job currentProject = (e3.e3Job)e3App.CreateJobObject();
             // An id of 0 means no project is open, so the whole application is quit rather than a
@@ -157,6 +158,7 @@ namespace WindowsApplication1
                 // E³ ohne geoeffnetes Projekt aktiv / Projekt ist nicht aktiv -> E³ Anwendung durch Quit Befehl schliessen.
                 Microsoft.VisualBasic.Interaction.MsgBox("E³ ist ohne aktuelles Projekt aktiv und wird angehalten", Microsoft.VisualBasic.MsgBoxStyle.OkOnly, null);
                 e3App.Quit();
+                System.Runtime.InteropServices.Marshal.ReleaseComObject((object)currentProject);
             }
             else
             {
