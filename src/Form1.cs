@@ -125,10 +125,10 @@ namespace WindowsApplication1
             }
 
             // E3.series-Referenzen in der gewuenschten Reihenfolge loeschen um Zugriffsfehler (siehe 6.7 E3.series-Hilfe) zu verhindern.
-            System.Runtime.InteropServices.Marshal.ReleaseComObject((object)currentProject);
+            System.Runtime.InteropServices.Marshal.ReleaseComObject(currentProject);
             // Release the job before the application, in the order the existing comment gives; the
             // job object was created from e3App.
-            System.Runtime.InteropServices.Marshal.ReleaseComObject((object)e3App);
+            System.Runtime.InteropServices.Marshal.ReleaseComObject(e3App);
         }
 
         private void Button2_Click(object sender, EventArgs e)
@@ -148,7 +148,7 @@ namespace WindowsApplication1
                 return;
             }
 
-            System.Runtime.InteropServices.Marshal.ReleaseComObject((object)e3App);
+            System.Runtime.InteropServices.Marshal.ReleaseComObject(e3App);
             e3App = new e3.e3ApplicationClass();
             e3.e3Job currentProject = (e3.e3Job)e3App.CreateJobObject();
             // An id of 0 means no project is open, so the whole application is quit rather than a
@@ -158,7 +158,7 @@ namespace WindowsApplication1
                 // E³ ohne geoeffnetes Projekt aktiv / Projekt ist nicht aktiv -> E³ Anwendung durch Quit Befehl schliessen.
                 Microsoft.VisualBasic.Interaction.MsgBox("E³ ist ohne aktuelles Projekt aktiv und wird angehalten", Microsoft.VisualBasic.MsgBoxStyle.OkOnly, null);
                 e3App.Quit();
-                System.Runtime.InteropServices.Marshal.ReleaseComObject((object)currentProject);
+                System.Runtime.InteropServices.Marshal.ReleaseComObject(currentProject);
             }
             else
             {
@@ -169,13 +169,13 @@ namespace WindowsApplication1
                 currentProject.Close();
 
                 // Schritt 2: e3.CurrentProject freischalten
-                System.Runtime.InteropServices.Marshal.ReleaseComObject((object)currentProject);
+                System.Runtime.InteropServices.Marshal.ReleaseComObject(currentProject);
 
                 Microsoft.VisualBasic.Interaction.MsgBox("... bevor jetzt E³ selbst geschlossen wird", Microsoft.VisualBasic.MsgBoxStyle.OkOnly, null);
             }
 
             // E3 Referenzen in der gewuenschten Reihenfolge loeschen um Zugriffsfehler zu verhindern.
-            System.Runtime.InteropServices.Marshal.ReleaseComObject((object)e3App);
+            System.Runtime.InteropServices.Marshal.ReleaseComObject(e3App);
         }
     }
 }
