@@ -168,7 +168,7 @@ namespace WindowsApplication1
                 // to it is released below.
                 currentProject.Close();
 
-                // Schritt 2: e3.CurrentProject freischalten
+                // e3.CurrentProject freischalten
                 System.Runtime.InteropServices.Marshal.ReleaseComObject(currentProject);
 
                 Microsoft.VisualBasic.Interaction.MsgBox("... bevor jetzt E³ selbst geschlossen wird", Microsoft.VisualBasic.MsgBoxStyle.OkOnly, null);
